@@ -35,7 +35,9 @@ public class LevelTests : EngineTest
 
         player.startGame = true;
         player.max_speed = 1;
-        Engine.Run(10);
+        Engine.Run(2);
+        Assert.Equal(-0.5f, body.velocity.x);
+        Engine.Run(8);
         Assert.Equal(-1, body.velocity.x);
         Assert.Equal(10, player.transform.rotation.eulerAngles.z, 3);
         Assert.True(player.transform.position.x < -0.1f);

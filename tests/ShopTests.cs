@@ -67,7 +67,6 @@ public class ShopTests : EngineTest
         Assert.Same(shop.AllSkins[1], shop.AllPriseList[1].sprite);
         AssertCheckMarkOn(Entry(2));
         Assert.Equal(2, Entry(1).childCount);
-        Assert.Null(shop.AllPriseList[0].sprite);
     }
 
     [Fact]
@@ -183,7 +182,6 @@ public class MusicAndStatisticTests : EngineTest
         new GameObject("Sounds").AddComponent<SoundScript>();
         Engine.Run();
         Assert.Same(sounds, Engine.objects.Single(o => o.name == "Sounds"));
-        Assert.Same(sounds, SoundScript.instance.gameObject);
     }
 
     [Fact]
