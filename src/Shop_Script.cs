@@ -145,7 +145,7 @@ public class Shop_Script : MonoBehaviour
         else if (!isScrolling)
         {
             touchDelta = Vector3.Lerp(touchDelta, Vector3.zero, Time.deltaTime);
-            lastMousePos = Vector3.Lerp(lastMousePos, Vector3.zero, Time.deltaTime);
+            if (tap == false) lastMousePos = Vector3.Lerp(lastMousePos, Vector3.zero, Time.deltaTime);
         }
 
         // Content moves only while strictly between 0 and sH, or while dragging. The header

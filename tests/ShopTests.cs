@@ -120,13 +120,18 @@ public class ShopTests : EngineTest
     public void DragScrollsIgnoresTapsAndStopsAtTop()
     {
         PlayerPrefs.SetInt("Credits", 500);
+        Drag(Enumerable.Repeat(300f, 30).ToArray());
+        shop.PurchaseSkin(1);
+        Assert.Equal(1, PlayerPrefs.GetInt("Skin_1"));
+        Input.mouseHeld = false;
+        Engine.Run();
         Drag(0, 40);
         Assert.Equal(0, shop.skins.localPosition.y);
         Drag(60, 100);
         Assert.Equal(40, shop.skins.localPosition.y);
         Assert.Equal(440, shop.UpL.localPosition.y);
-        shop.PurchaseSkin(1);
-        Assert.Equal(0, PlayerPrefs.GetInt("Skin_1"));
+        shop.PurchaseSkin(2);
+        Assert.Equal(0, PlayerPrefs.GetInt("Skin_2"));
 
         Input.mouseHeld = false;
         Engine.Run();
