@@ -34,7 +34,7 @@ public class Player_Movement : MonoBehaviour
 
     void Start()
     {
-        particle = particleDestroy.gameObject;
+        particle = particleDestroy;
         particleDestroy.SetActive(false);
         rb = GetComponent<Rigidbody2D>();
         moveDirection = -transform.right;

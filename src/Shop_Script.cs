@@ -71,7 +71,7 @@ public class Shop_Script : MonoBehaviour
         // selected.
         if (galka == null)
         {
-            galka = Instantiate(selectedSkin.gameObject, Vector2.zero, Quaternion.identity) as GameObject;
+            galka = Instantiate(selectedSkin.gameObject, Vector2.zero, Quaternion.identity);
         }
         
         // 0 means the standard skin.

@@ -66,7 +66,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)parts[0];
-        public GameObject gameObject => this;
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
