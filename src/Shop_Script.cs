@@ -11,7 +11,7 @@ public class Shop_Script : MonoBehaviour
     private GameObject galka;
 
     private Vector3 lastMousePos = Vector3.zero;
-    private Vector3 touchDelta = new Vector3(0f, 0f, 0f);
+    private Vector3 touchDelta = Vector3.zero;
     bool isScrolling;
     bool tap;
 
@@ -80,13 +80,13 @@ public class Shop_Script : MonoBehaviour
             galka.transform.parent = AllPriseList[SkinNumber - 1].transform;
             // Scale and position are reset after reparenting so the mark sits centred in its new
             // parent.
-            galka.GetComponent<Image>().rectTransform.localScale = new Vector3(1, 1, 1);
+            galka.GetComponent<Image>().rectTransform.localScale = Vector3.one;
             galka.GetComponent<Image>().rectTransform.localPosition = Vector2.zero;
         }
         else
         {
             galka.transform.parent = standart.transform;
-            galka.GetComponent<Image>().rectTransform.localScale = new Vector3(1, 1, 1);
+            galka.GetComponent<Image>().rectTransform.localScale = Vector3.one;
             galka.GetComponent<Image>().rectTransform.localPosition = Vector2.zero;
         }
     }

@@ -49,7 +49,7 @@ public class ShopTests : EngineTest
     {
         var mark = entry.GetChild(entry.childCount - 1);
         Assert.NotNull(mark.GetComponent<Image>());
-        Assert.Equal(new Vector3(1, 1, 1), mark.localScale);
+        Assert.Equal(Vector3.one, mark.localScale);
         Assert.Equal(Vector3.zero, mark.localPosition);
     }
 
