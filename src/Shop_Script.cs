@@ -8,7 +8,7 @@ public class Shop_Script : MonoBehaviour
     public List<Sprite> AllSkins;
     public List<Image> AllPriseList;
     public Image standart;
-    private GameObject galka;
+    private GameObject checkMark;
 
     private Vector3 lastMousePos = Vector3.zero;
     private Vector3 touchDelta = Vector3.zero;
@@ -65,29 +65,29 @@ public class Shop_Script : MonoBehaviour
         }
     }
 
-    void SelectedSkin(int SkinNumber)
+    void SelectedSkin(int skinNumber)
     {
         // One check-mark instance is created once and reused, moved under whichever entry is
         // selected.
-        if (galka == null)
+        if (checkMark == null)
         {
-            galka = Instantiate(selectedSkin.gameObject, Vector2.zero, Quaternion.identity);
+            checkMark = Instantiate(selectedSkin.gameObject, Vector2.zero, Quaternion.identity);
         }
         
         // 0 means the standard skin.
-        if (SkinNumber != 0)
+        if (skinNumber != 0)
         {
-            galka.transform.parent = AllPriseList[SkinNumber - 1].transform;
+            checkMark.transform.parent = AllPriseList[skinNumber - 1].transform;
             // Scale and position are reset after reparenting so the mark sits centred in its new
             // parent.
-            galka.GetComponent<Image>().rectTransform.localScale = Vector3.one;
-            galka.GetComponent<Image>().rectTransform.localPosition = Vector2.zero;
+            checkMark.GetComponent<Image>().rectTransform.localScale = Vector3.one;
+            checkMark.GetComponent<Image>().rectTransform.localPosition = Vector2.zero;
         }
         else
         {
-            galka.transform.parent = standart.transform;
-            galka.GetComponent<Image>().rectTransform.localScale = Vector3.one;
-            galka.GetComponent<Image>().rectTransform.localPosition = Vector2.zero;
+            checkMark.transform.parent = standart.transform;
+            checkMark.GetComponent<Image>().rectTransform.localScale = Vector3.one;
+            checkMark.GetComponent<Image>().rectTransform.localPosition = Vector2.zero;
         }
     }
 
@@ -106,7 +106,7 @@ public class Shop_Script : MonoBehaviour
 
     void Update()
     {
-        Vector3 _mousePos = Input.mousePosition;
+        Vector3 mousePos = Input.mousePosition;
 
         // tap marks a press. Scrolling starts once the vertical drag exceeds 50 pixels, since
         // delta is divided by 100 and compared to 0.5.
@@ -124,7 +124,7 @@ public class Shop_Script : MonoBehaviour
 
         if (tap == true && isScrolling == false)
         {
-            float delta = Mathf.Abs((_mousePos.y - lastMousePos.y) / 100);
+            float delta = Mathf.Abs((mousePos.y - lastMousePos.y) / 100);
             Debug.Log(delta);
             if (delta > 0.5f)
             {
@@ -139,8 +139,8 @@ public class Shop_Script : MonoBehaviour
         {
             // While scrolling, content follows the finger each frame. After release, touchDelta
             // decays toward zero, which gives the content its inertia.
-            touchDelta = (_mousePos - lastMousePos);
-            lastMousePos = _mousePos;
+            touchDelta = (mousePos - lastMousePos);
+            lastMousePos = mousePos;
         }
         else if (!isScrolling)
         {
@@ -196,11 +196,11 @@ public class Shop_Script : MonoBehaviour
 
         if(PlayerPrefs.GetInt("Skin_" + skinNumber) == 0)
         {
-            int getPrize;
+            int price;
             // The price is read from the first child's Text. Text that is not a number parses as
             // 0.
-            int.TryParse(AllPriseList[skinNumber - 1].transform.GetChild(0).GetComponent<Text>().text, out getPrize);
-            if(PlayerPrefs.GetInt("Credits") >= getPrize && PlayerPrefs.GetInt("Skin_" + skinNumber) == 0)
+            int.TryParse(AllPriseList[skinNumber - 1].transform.GetChild(0).GetComponent<Text>().text, out price);
+            if(PlayerPrefs.GetInt("Credits") >= price && PlayerPrefs.GetInt("Skin_" + skinNumber) == 0)
             {
                 for (int j = 0; j < AllPriseList[skinNumber - 1].transform.childCount; j++)
                 {
@@ -209,7 +209,7 @@ public class Shop_Script : MonoBehaviour
                 AllPriseList[skinNumber - 1].sprite = AllSkins[skinNumber - 1];
 
                 PlayerPrefs.SetInt("Skin_" + skinNumber, 1);
-                PlayerPrefs.SetInt("Credits", PlayerPrefs.GetInt("Credits") - getPrize);
+                PlayerPrefs.SetInt("Credits", PlayerPrefs.GetInt("Credits") - price);
                 creditCount.text = PlayerPrefs.GetInt("Credits").ToString();
             }
             else

@@ -15,9 +15,8 @@ public class StatisticScript : MonoBehaviour {
         totalCredits = PlayerPrefs.GetInt("Credits");
         language = PlayerPrefs.GetString("Language");
 
-        string eventName = "gameOver";
-        var EventParametrs = new Dictionary<string, object>() { { "Credits", totalCredits }, { "Language", language } };
+        var eventParameters = new Dictionary<string, object>() { { "Credits", totalCredits }, { "Language", language } };
 
-        Analytics.CustomEvent(eventName, EventParametrs);
+        Analytics.CustomEvent("gameOver", eventParameters);
     }
 }
