@@ -138,7 +138,7 @@ public class LevelTests : EngineTest
     {
         var rotator = new GameObject("Rotator").AddComponent<Rotator>();
         rotator.speed = 3;
-        var rings = new GameObject("Rings").AddComponent<PoluCilrcleRotate>();
+        var rings = new GameObject("Rings").AddComponent<HalfCircleRotate>();
         rings.bigCircle = new GameObject("Big").transform;
         rings.miniCircle = new GameObject("Mini").transform;
         var triangles = new GameObject("Triangles").AddComponent<Triangle_Circle_Script>();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PoluCilrcleRotate : MonoBehaviour {
+public class HalfCircleRotate : MonoBehaviour {
     public Transform miniCircle;
     public Transform bigCircle;
 
